@@ -20,7 +20,6 @@ namespace Fiddler
     [Flags]
     public enum FiddlerCoreStartupFlags
     {
-        None = 0,
         RegisterAsSystemProxy = 1,
         Default = RegisterAsSystemProxy
     }

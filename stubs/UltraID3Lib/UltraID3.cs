@@ -64,10 +64,7 @@ namespace HundredMilesSoftware.UltraID3Lib
         public void Write()
         {
             var tag = FileTag;
-            foreach (var frame in tag.GetFrames().ToList())
-            {
-                tag.RemoveFrame(frame);
-            }
+            tag.Clear();
             foreach (var frame in ID3v2Tag.Frames)
             {
                 tag.AddFrame(frame.Render());

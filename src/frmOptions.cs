@@ -59,14 +59,20 @@ namespace PandoraCapture
         private void btnOk_Click(object sender, EventArgs e)
         {
             bool shouldReset = false;
+            int proxyPort;
+            // An empty or unreadable port box keeps the stored port.
+            if (!int.TryParse(tbxProxyPort.Text, out proxyPort))
+            {
+                proxyPort = _proxyPort;
+            }
             // Only a change to the proxy toggle or port triggers a reset.
-            if(_setSystemProxy != chkSystemProxy.Checked || _proxyPort != int.Parse(tbxProxyPort.Text))
+            if(_setSystemProxy != chkSystemProxy.Checked || _proxyPort != proxyPort)
             {
                 shouldReset = true;
             }
 
             Settings.SetSystemProxy = chkSystemProxy.Checked;
-            Settings.ProxyPort = int.Parse(tbxProxyPort.Text);
+            Settings.ProxyPort = proxyPort;
             Settings.PandoraPath = tbxPandoraPath.Text;
             Settings.LastFmPath = tbxLastFmPath.Text;
             Settings.OrganizeFiles = chkOrganize.Checked;
@@ -167,7 +173,14 @@ namespace PandoraCapture
                 f.Filter = "All Files (*.*)|*.*|Executables (*.exe)|*.exe|ffmpeg.exe|ffmpeg.exe";
                 // FilterIndex is 1-based, so 2 preselects the *.exe filter.
                 f.FilterIndex = 2;
-                f.InitialDirectory = Path.GetDirectoryName(tbxFfmpegPath.Text);
+                try
+                {
+                    f.InitialDirectory = Path.GetDirectoryName(tbxFfmpegPath.Text);
+                }
+                catch (ArgumentException)
+                {
+                    // An empty or malformed path opens the dialog in its default folder.
+                }
                 f.Multiselect = false;
                 f.RestoreDirectory = true;
                 f.ValidateNames = true;

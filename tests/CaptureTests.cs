@@ -130,9 +130,7 @@ namespace PandoraCapture.Tests
             var form = Form1.Instance;
             var oldPort = Settings.ProxyPort;
             var newPort = ProgramFixture.FreePort();
-            form.BeginInvoke(new Action(() => ((Button)form.Controls["btnOptions"]).PerformClick()));
-            frmOptions dialog = null;
-            ProgramFixture.WaitFor(() => (dialog = Application.OpenForms.OfType<frmOptions>().FirstOrDefault()) != null && dialog.IsHandleCreated);
+            var dialog = OpenOptions();
 
             form.Invoke(new Action(() =>
             {
@@ -150,6 +148,40 @@ namespace PandoraCapture.Tests
             program.Serve("http://www.example.org/moved", "text/plain", "moved");
             Assert.Equal("moved", Encoding.UTF8.GetString(program.Get("http://www.example.org/moved")));
             Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", oldPort));
+        }
+
+        [Fact]
+        public void OptionsDialogBrowsesWithoutFfmpegPathAndKeepsThePortWhenItsBoxIsEmpty()
+        {
+            var form = Form1.Instance;
+            var port = Settings.ProxyPort;
+            var dialog = OpenOptions();
+            form.Invoke(new Action(() => dialog.Controls["tbxFfmpegPath"].Text = ""));
+            form.BeginInvoke(new Action(() => ((Button)dialog.Controls["btnFfmpegBrowse"]).PerformClick()));
+            Form browse = null;
+            ProgramFixture.WaitFor(() => (browse = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "FFmpeg")) != null);
+            form.Invoke(new Action(() => browse.Close()));
+
+            form.Invoke(new Action(() =>
+            {
+                dialog.Controls["tbxProxyPort"].Text = "";
+                ((Button)dialog.Controls["btnOk"]).PerformClick();
+            }));
+
+            Assert.False(dialog.Visible);
+            Assert.Equal(port, Settings.ProxyPort);
+            Assert.Equal("", Settings.FfmpegPath);
+            program.Serve("http://www.example.org/kept", "text/plain", "kept");
+            Assert.Equal("kept", Encoding.UTF8.GetString(program.Get("http://www.example.org/kept")));
+        }
+
+        frmOptions OpenOptions()
+        {
+            var form = Form1.Instance;
+            form.BeginInvoke(new Action(() => ((Button)form.Controls["btnOptions"]).PerformClick()));
+            frmOptions dialog = null;
+            ProgramFixture.WaitFor(() => (dialog = Application.OpenForms.OfType<frmOptions>().FirstOrDefault()) != null && dialog.IsHandleCreated);
+            return dialog;
         }
 
         /// <summary>
